@@ -30,11 +30,11 @@ public static class Nofallclass
     /// </summary>
     public class Ft
     {
-        public int ftimer = 0;
+        public int ftimer = -1;
 
         public Ft()
         {
-            ftimer = 0;
+            ftimer = -1;
         }
     }
 
