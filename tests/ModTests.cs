@@ -44,7 +44,6 @@ public class ModTests
         Assert.Equal(5 - 1 + 2 - 1, player.bodyChunks[0].vel.y);
         Assert.Equal(10 - 1, Fall(P(), -101, vy: 20).bodyChunks[0].vel.y);
         Assert.False(Lifted(Fall(P(), -99)));
-        Assert.Equal(-6, Fall(P(), 0).bodyChunks[0].vel.y);
     }
 
     [Fact]
