@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 
 namespace NOFALLTODIE;
 
-[BepInPlugin("LY_nofalltodie", "LY_nofalltodie", "0.0.2")]
+[BepInPlugin(MOD_ID, MOD_ID, "0.0.2")]
 internal class Plugin : BaseUnityPlugin
 {
     private const string MOD_ID = "LY_nofalltodie";
