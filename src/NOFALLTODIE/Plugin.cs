@@ -39,7 +39,7 @@ internal class Plugin : BaseUnityPlugin
             // range of 100 gives -50.
             float restrictInRoomRange = -self.bodyChunks[0].restrictInRoomRange + 50f;
 
-            float leftwallx = self.room.PixelWidth;
+            float rightWallX = self.room.PixelWidth;
 
 
             // Outside the room's horizontal span, x velocity is nudged one unit per frame back
@@ -56,7 +56,7 @@ internal class Plugin : BaseUnityPlugin
                     bodyChunk.vel.x = -3;
                 }
             }
-            else if (bodyChunk.pos.x > leftwallx)
+            else if (bodyChunk.pos.x > rightWallX)
             {
                 bodyChunk.vel.x -= 1;
                 if (bodyChunk.vel.x > 3)
@@ -121,7 +121,7 @@ internal class Plugin : BaseUnityPlugin
 
             float restrictInRoomRange = -self.bodyChunks[0].restrictInRoomRange + 50f;
 
-            float leftwallx = self.room.PixelWidth;
+            float rightWallX = self.room.PixelWidth;
 
 
             if (bodyChunk.pos.x < 0)
@@ -136,7 +136,7 @@ internal class Plugin : BaseUnityPlugin
                     bodyChunk.vel.x = -3;
                 }
             }
-            else if (bodyChunk.pos.x > leftwallx)
+            else if (bodyChunk.pos.x > rightWallX)
             {
                 bodyChunk.vel.x -= 1;
                 if (bodyChunk.vel.x > 3)
