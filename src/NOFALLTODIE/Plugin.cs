@@ -21,14 +21,14 @@ internal class Plugin : BaseUnityPlugin
     private void PhysicalObject_Update(On.PhysicalObject.orig_Update orig, PhysicalObject self, bool eu)
     {
         // True only for data pearls whose type is not Misc; plain Misc pearls are not handled.
-        bool isnotdatapearl = false;
-        if (self is DataPearl)
+        bool isNonMiscDataPearl = false;
+        if (self is DataPearl dataPearl)
         {
-            isnotdatapearl = (self as DataPearl).AbstractPearl.dataPearlType != DataPearl.AbstractDataPearl.DataPearlType.Misc;
+            isNonMiscDataPearl = dataPearl.AbstractPearl.dataPearlType != DataPearl.AbstractDataPearl.DataPearlType.Misc;
 
         }
         if (self is MoreSlugcats.EnergyCell || self is NSHSwarmer
-                || self is MoreSlugcats.SpearMasterPearl || self is SSOracleSwarmer || self is MoreSlugcats.MoonCloak || isnotdatapearl)
+                || self is MoreSlugcats.SpearMasterPearl || self is SSOracleSwarmer || self is MoreSlugcats.MoonCloak || isNonMiscDataPearl)
         {
             Ft timer_obj = self.Gettimer_obj();
 
