@@ -69,11 +69,11 @@ internal class Plugin : BaseUnityPlugin
                 }
             }
 
-            bool flag2 = self != null && self.bodyChunks[0].restrictInRoomRange == self.bodyChunks[0].defaultRestrictInRoomRange;
+            bool atDefaultRange = self != null && self.bodyChunks[0].restrictInRoomRange == self.bodyChunks[0].defaultRestrictInRoomRange;
 
             // The threshold is raised to at least -100 only while the restrict range still equals
             // its default.
-            if (flag2) restrictInRoomRange = Mathf.Max(restrictInRoomRange, -100f);
+            if (atDefaultRange) restrictInRoomRange = Mathf.Max(restrictInRoomRange, -100f);
 
             // While the timer is non-negative, the object keeps lifting by 2 per frame until the
             // count passes below zero.
@@ -149,9 +149,9 @@ internal class Plugin : BaseUnityPlugin
                 }
             }
 
-            bool flag2 = self != null && self.bodyChunks[0].restrictInRoomRange == self.bodyChunks[0].defaultRestrictInRoomRange;
+            bool atDefaultRange = self != null && self.bodyChunks[0].restrictInRoomRange == self.bodyChunks[0].defaultRestrictInRoomRange;
 
-            if (flag2) restrictInRoomRange = Mathf.Max(restrictInRoomRange, -100f);
+            if (atDefaultRange) restrictInRoomRange = Mathf.Max(restrictInRoomRange, -100f);
 
             // Lizards lift at 3 per frame instead of 2.
             if (timer_lz.ftimer >= 0)
@@ -185,20 +185,17 @@ internal class Plugin : BaseUnityPlugin
 
     private void Player_Update(On.Player.orig_Update orig, Player self, bool eu)
     {
-        bool flag = self.isSlugpup;
-
         Ft timer = self.Gettimer();
 
         BodyChunk bodyChunk = self.bodyChunks[0];
 
         float restrictInRoomRange = -self.bodyChunks[0].restrictInRoomRange + 50f;
 
-        bool flag2 = self != null && self.bodyChunks[0].restrictInRoomRange == self.bodyChunks[0].defaultRestrictInRoomRange;
-        if (flag2)
+        bool atDefaultRange = self != null && self.bodyChunks[0].restrictInRoomRange == self.bodyChunks[0].defaultRestrictInRoomRange;
+        if (atDefaultRange)
         {
             // Wall-climbing players use the tighter -80 floor instead of -100.
-            bool flag3 = self.bodyMode == Player.BodyModeIndex.WallClimb;
-            if (flag3)
+            if (self.bodyMode == Player.BodyModeIndex.WallClimb)
             {
                 restrictInRoomRange = Mathf.Max(restrictInRoomRange, -80f);
             }
@@ -232,7 +229,7 @@ internal class Plugin : BaseUnityPlugin
         {
             timer.ftimer = 100;
             // Slugpups get 150 instead of 100.
-            if (flag) timer.ftimer += 50;
+            if (self.isSlugpup) timer.ftimer += 50;
             if (bodyChunk.vel.y < 0)
             {
                 bodyChunk.vel.y = 5;
