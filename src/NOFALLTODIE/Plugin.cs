@@ -37,7 +37,7 @@ internal class Plugin : BaseUnityPlugin
 
             // The floor threshold is 50 above the negated restrict range; for example, a restrict
             // range of 100 gives -50.
-            float restrictInRoomRange = -self.bodyChunks[0].restrictInRoomRange + 50f;
+            float floorY = -self.bodyChunks[0].restrictInRoomRange + 50f;
 
             float rightWallX = self.room.PixelWidth;
 
@@ -73,7 +73,7 @@ internal class Plugin : BaseUnityPlugin
 
             // The threshold is raised to at least -100 only while the restrict range still equals
             // its default.
-            if (atDefaultRange) restrictInRoomRange = Mathf.Max(restrictInRoomRange, -100f);
+            if (atDefaultRange) floorY = Mathf.Max(floorY, -100f);
 
             // While the timer is non-negative, the object keeps lifting by 2 per frame until the
             // count passes below zero.
@@ -82,7 +82,7 @@ internal class Plugin : BaseUnityPlugin
                 timer_obj.ftimer -= 1;
                 bodyChunk.vel.y += 2;
             }
-            if (self.bodyChunks[0].pos.y < restrictInRoomRange && (!self.room.water || self.room.waterInverted || self.room.defaultWaterLevel < -10) && (!(self == null && self.room.game.IsArenaSession && self.room.game.GetArenaGameSession.chMeta != null) || !self.room.game.GetArenaGameSession.chMeta.oobProtect))
+            if (self.bodyChunks[0].pos.y < floorY && (!self.room.water || self.room.waterInverted || self.room.defaultWaterLevel < -10) && (!(self == null && self.room.game.IsArenaSession && self.room.game.GetArenaGameSession.chMeta != null) || !self.room.game.GetArenaGameSession.chMeta.oobProtect))
             {
                 // Below the threshold and not over usable water, the lift is rearmed for 25
                 // frames. Downward speed is replaced by 2 and upward speed is capped at 10.
@@ -119,7 +119,7 @@ internal class Plugin : BaseUnityPlugin
 
             BodyChunk bodyChunk = self.bodyChunks[0];
 
-            float restrictInRoomRange = -self.bodyChunks[0].restrictInRoomRange + 50f;
+            float floorY = -self.bodyChunks[0].restrictInRoomRange + 50f;
 
             float rightWallX = self.room.PixelWidth;
 
@@ -151,7 +151,7 @@ internal class Plugin : BaseUnityPlugin
 
             bool atDefaultRange = self != null && self.bodyChunks[0].restrictInRoomRange == self.bodyChunks[0].defaultRestrictInRoomRange;
 
-            if (atDefaultRange) restrictInRoomRange = Mathf.Max(restrictInRoomRange, -100f);
+            if (atDefaultRange) floorY = Mathf.Max(floorY, -100f);
 
             // Lizards lift at 3 per frame instead of 2.
             if (timer_lz.ftimer >= 0)
@@ -159,7 +159,7 @@ internal class Plugin : BaseUnityPlugin
                 timer_lz.ftimer -= 1;
                 bodyChunk.vel.y += 3;
             }
-            if (self.bodyChunks[0].pos.y < restrictInRoomRange && (!self.room.water || self.room.waterInverted || self.room.defaultWaterLevel < -10) && (!(self == null && self.room.game.IsArenaSession && self.room.game.GetArenaGameSession.chMeta != null) || !self.room.game.GetArenaGameSession.chMeta.oobProtect))
+            if (self.bodyChunks[0].pos.y < floorY && (!self.room.water || self.room.waterInverted || self.room.defaultWaterLevel < -10) && (!(self == null && self.room.game.IsArenaSession && self.room.game.GetArenaGameSession.chMeta != null) || !self.room.game.GetArenaGameSession.chMeta.oobProtect))
             {
                 // Lizards get a longer 150-frame lift, and falling ones restart at 5 upward.
                 timer_lz.ftimer = 150;
@@ -189,7 +189,7 @@ internal class Plugin : BaseUnityPlugin
 
         BodyChunk bodyChunk = self.bodyChunks[0];
 
-        float restrictInRoomRange = -self.bodyChunks[0].restrictInRoomRange + 50f;
+        float floorY = -self.bodyChunks[0].restrictInRoomRange + 50f;
 
         bool atDefaultRange = self != null && self.bodyChunks[0].restrictInRoomRange == self.bodyChunks[0].defaultRestrictInRoomRange;
         if (atDefaultRange)
@@ -197,11 +197,11 @@ internal class Plugin : BaseUnityPlugin
             // Wall-climbing players use the tighter -80 floor instead of -100.
             if (self.bodyMode == Player.BodyModeIndex.WallClimb)
             {
-                restrictInRoomRange = Mathf.Max(restrictInRoomRange, -80f);
+                floorY = Mathf.Max(floorY, -80f);
             }
             else
             {
-                restrictInRoomRange = Mathf.Max(restrictInRoomRange, -100f);
+                floorY = Mathf.Max(floorY, -100f);
             }
         }
 
@@ -225,7 +225,7 @@ internal class Plugin : BaseUnityPlugin
                 timer.ftimer += 1;
             }
         }
-        if (self.input[0].y >= 0 && self.bodyChunks[0].pos.y < restrictInRoomRange && (!self.room.water || self.room.waterInverted || self.room.defaultWaterLevel < -10) && (!(self == null && self.room.game.IsArenaSession && self.room.game.GetArenaGameSession.chMeta != null) || !self.room.game.GetArenaGameSession.chMeta.oobProtect))
+        if (self.input[0].y >= 0 && self.bodyChunks[0].pos.y < floorY && (!self.room.water || self.room.waterInverted || self.room.defaultWaterLevel < -10) && (!(self == null && self.room.game.IsArenaSession && self.room.game.GetArenaGameSession.chMeta != null) || !self.room.game.GetArenaGameSession.chMeta.oobProtect))
         {
             timer.ftimer = 100;
             // Slugpups get 150 instead of 100.
