@@ -30,7 +30,7 @@ public static class Nofallclass
     /// </summary>
     public class Ft
     {
-        public int ftimer = -1;
+        public int ftimer;
 
         public Ft()
         {
